@@ -52,7 +52,7 @@ namespace Shared
 
             public void createChannels()
             {
-                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     NotificationChannel notificationChannel = new NotificationChannel(channelId, context.PackageName, NotificationImportance.High);
                     notificationChannel.EnableLights(false);
@@ -75,7 +75,7 @@ namespace Shared
 
             public Notification.Builder getAndroidChannelNotification(String title, String body, PendingIntent pendingIntent)
             {
-                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     return new Notification.Builder(context, channelId)
                             .SetContentTitle(title)

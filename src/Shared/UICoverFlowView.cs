@@ -58,7 +58,7 @@ namespace Shared
                 return pageIndex;          
             }
             set {
-                if(value<0|| viewList.Count < value)
+                if(value<0|| viewList.Count <= value)
                 {
                     return;
                 }
@@ -74,6 +74,7 @@ namespace Shared
                 return;
             }
             viewList.Remove(view);
+            UpdateViewsList();
         }
 
         public void AddChidren(ViewGroup view)

@@ -105,9 +105,10 @@ namespace Shared.Other
 
         void sendTasker(string taskName)
         {
-
-
-
+            Intent intent = new Intent("net.dinglisch.android.tasker.ACTION_TASK");
+            intent.PutExtra("task_name", taskName);
+            context.SendBroadcast(intent);
+            send("Task " + taskName + " sent to Tasker");
         }
 
 

@@ -275,33 +275,23 @@ namespace Java.Util.Regex
 {
     public class Pattern : Java.Lang.Object
     {
-        readonly System.Text.RegularExpressions.Regex regex;
+        // Anchored: only Java's matches(), which takes the whole input, is called.
+        readonly System.Text.RegularExpressions.Regex whole;
 
-        Pattern(string regex) { this.regex = new System.Text.RegularExpressions.Regex(regex); }
+        Pattern(string regex) { whole = new System.Text.RegularExpressions.Regex("^(?:" + regex + ")\\z"); }
 
         public static Pattern Compile(string regex) { return new Pattern(regex); }
 
-        public Matcher Matcher(string input) { return new Matcher(regex, input); }
+        public Matcher Matcher(string input) { return new Matcher(whole.Match(input)); }
     }
 
     public class Matcher : Java.Lang.Object
     {
-        readonly System.Text.RegularExpressions.Regex regex;
-        readonly string input;
-        System.Text.RegularExpressions.Match match;
+        readonly System.Text.RegularExpressions.Match match;
 
-        internal Matcher(System.Text.RegularExpressions.Regex regex, string input)
-        {
-            this.regex = regex;
-            this.input = input;
-        }
+        internal Matcher(System.Text.RegularExpressions.Match match) { this.match = match; }
 
-        // The whole input must match, as Java's matches() requires.
-        public bool Matches()
-        {
-            match = new System.Text.RegularExpressions.Regex("^(?:" + regex + ")\\z").Match(input);
-            return match.Success;
-        }
+        public bool Matches() { return match.Success; }
 
         public string Group(int group) { return match.Groups[group].Value; }
     }

@@ -14,6 +14,7 @@ namespace Shared
     public class GPSLocationService : Service
     {
         LocationManager locationManager;
+        locationChange listener;
         public override IBinder OnBind(Intent intent)
         {
             return null;
@@ -122,7 +123,17 @@ namespace Shared
                 }
                
             }
-            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 60000, 1000, new locationChange());
+            listener = new locationChange();
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 60000, 1000, listener);
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (listener != null)
+            {
+                locationManager.RemoveUpdates(listener);
+            }
         }
 
         public void OnLocationChanged(Location location)

@@ -133,6 +133,11 @@ namespace Android.Locations
             listeners.Add((provider, listener));
         }
 
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            listeners.RemoveAll(l => l.listener == listener);
+        }
+
         // The device's side: the user switches a provider on or off.
         public void SetTestProviderEnabled(string provider, bool on)
         {

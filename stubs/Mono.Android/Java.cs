@@ -200,6 +200,8 @@ namespace Java.IO
             int n = input.Read(buffer, 0, buffer.Length);
             return n == 0 ? -1 : n;
         }
+
+        public void Close() { input.Dispose(); }
     }
 
     public class BufferedOutputStream : Java.Lang.Object

@@ -63,6 +63,8 @@ namespace Shared.Tests
             Language.CurrentLanguage = "Chinese";
             startWithGps();
             Assert.Equal(new[] { "获取定位信息" }, NotificationTitles);
+            // The stopped service's listener is gone: a fix is reported once.
+            Assert.Single(report((0, 0)));
         }
 
         // A fix reaches LocationAction once for each listener: no new listener, no new report.

@@ -27,6 +27,8 @@ namespace Shared.Tests
             Assert.Contains("Android Webserver", index);
             Assert.Equal(index, Encoding.UTF8.GetString(body));
             Assert.Equal(sound, App.Get("/17").Body);
+            // The server has closed the file: it can be opened exclusively.
+            new FileStream(music, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]

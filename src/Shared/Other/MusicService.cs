@@ -96,7 +96,7 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
-
+                Log.Verbose("ERROR", e.Message);
                 isRunning = false;
             }
         }

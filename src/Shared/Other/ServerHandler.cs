@@ -68,7 +68,7 @@ namespace Shared.Other
                 {
 
                 }
-
+                return;
             }
 
 
@@ -145,7 +145,7 @@ namespace Shared.Other
 
             string header = getHeaderBase();
             header = header.Replace("%code%", "200 ok");
-            header = header.Replace("%length%", text.Length + "");
+            header = header.Replace("%length%", Encoding.UTF8.GetByteCount(text) + "");
 
 
             try
@@ -161,7 +161,15 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
+                Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (System.Exception e1)
+                {
 
+                }
             }
         }
 
@@ -251,6 +259,7 @@ namespace Shared.Other
                     {
                         bos.Write(buf, 0, len);
                     }
+                    dateiInput.Close();
 
                     bos.Flush();
 
@@ -281,7 +290,15 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
+                Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (System.Exception e1)
+                {
 
+                }
             }
         }
 

@@ -18,8 +18,8 @@ namespace Shared.Other
     {
 
 
-        private BufferedReader in1;
-        private PrintWriter out1;
+        private BufferedReader input;
+        private PrintWriter output;
         Context context;
 
         Socket toClient;
@@ -42,14 +42,14 @@ namespace Shared.Other
 
             try
             {
-                in1 = new BufferedReader(new InputStreamReader(toClient.InputStream));
-                string a;
-                while ((a = in1.ReadLine().Trim()) != "")
+                input = new BufferedReader(new InputStreamReader(toClient.InputStream));
+                string line;
+                while ((line = input.ReadLine().Trim()) != "")
                 {
-                    if (a.Substring(0, 3) == "GET")
+                    if (line.Substring(0, 3) == "GET")
                     {
-                        int indexofLS = a.IndexOf(" HTTP/");
-                        dokument = a.Substring(5, indexofLS - 5);
+                        int indexofLS = line.IndexOf(" HTTP/");
+                        dokument = line.Substring(5, indexofLS - 5);
 
                     }
                 }
@@ -150,11 +150,11 @@ namespace Shared.Other
 
             try
             {
-                out1 = new PrintWriter(toClient.OutputStream, true);
+                output = new PrintWriter(toClient.OutputStream, true);
 
-                out1.Print(header);
-                out1.Print(text);
-                out1.Flush();
+                output.Print(header);
+                output.Print(text);
+                output.Flush();
 
                 Server.remove(toClient);
                 toClient.Close();
@@ -278,11 +278,11 @@ namespace Shared.Other
                     header = header.Replace("%code%", "404 File not found");
                     header = header.Replace("%length%", "404 - File not Found".Length + "");
 
-                    out1 = new PrintWriter(toClient.OutputStream, true);
+                    output = new PrintWriter(toClient.OutputStream, true);
 
-                    out1.Print(header);
-                    out1.Print("404 - File not Found");
-                    out1.Flush();
+                    output.Print(header);
+                    output.Print("404 - File not Found");
+                    output.Flush();
 
                 }
                 Server.remove(toClient);

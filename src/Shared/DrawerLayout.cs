@@ -12,9 +12,9 @@ namespace Shared
 {
     public class DrawerLayout : ViewGroup
     {
-        LinearLayout leftLinarLayout;
+        LinearLayout leftLinearLayout;
 
-        FrameLayout mainLinarLayout;
+        FrameLayout mainFrameLayout;
 
         AndroidDrawerLayout androidDrawerLayout;
 
@@ -63,13 +63,13 @@ namespace Shared
             androidDrawerLayout = new AndroidDrawerLayout(Application.Activity, this);
             androidDrawerLayout.LeftToRightAction += openLeftMenu;
 
-            leftLinarLayout = new LinearLayout(Application.Activity) { Alpha = 1f} ;
-            mainLinarLayout = new FrameLayout(Application.Activity) { Alpha = 1f };
+            leftLinearLayout = new LinearLayout(Application.Activity) { Alpha = 1f} ;
+            mainFrameLayout = new FrameLayout(Application.Activity) { Alpha = 1f };
 
           
             viewGroup.AddView(androidDrawerLayout, new Android.Support.V4.Widget.DrawerLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent));
 
-            realViewGroup = mainLinarLayout;
+            realViewGroup = mainFrameLayout;
             LinearLayout.LayoutParams mainLayoutParams = new LinearLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent)
             {
                 Gravity = GravityFlags.Center,
@@ -80,25 +80,25 @@ namespace Shared
                 Gravity = GravityFlags.Start,
             };
 
-            androidDrawerLayout.AddView(mainLinarLayout, mainLayoutParams);
-            androidDrawerLayout.AddView(leftLinarLayout, leftLayoutParams);
+            androidDrawerLayout.AddView(mainFrameLayout, mainLayoutParams);
+            androidDrawerLayout.AddView(leftLinearLayout, leftLayoutParams);
 
         }
 
         private void openLeftMenu()
         {
-            androidDrawerLayout.OpenDrawer(leftLinarLayout);
+            androidDrawerLayout.OpenDrawer(leftLinearLayout);
         }
 
         private void hideLeftMenu()
         {
-            androidDrawerLayout.CloseDrawer(leftLinarLayout);
+            androidDrawerLayout.CloseDrawer(leftLinearLayout);
         }
 
         public void AddLeftView(View view)
         {
-            leftLinarLayout.AddView(view.AndroidView,new Android.Views.ViewGroup.LayoutParams(androidDrawerLayout.LayoutParameters.Width, androidDrawerLayout.LayoutParameters.Height));
-            leftLinarLayout.LayoutParameters.Width = androidDrawerLayout.LayoutParameters.Width;
+            leftLinearLayout.AddView(view.AndroidView,new Android.Views.ViewGroup.LayoutParams(androidDrawerLayout.LayoutParameters.Width, androidDrawerLayout.LayoutParameters.Height));
+            leftLinearLayout.LayoutParameters.Width = androidDrawerLayout.LayoutParameters.Width;
             view.Parent = this;
             view.Width = androidDrawerLayout.LayoutParameters.Width;
             view.Height = androidDrawerLayout.LayoutParameters.Height;

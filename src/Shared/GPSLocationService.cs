@@ -86,7 +86,7 @@ namespace Shared
                             .SetOngoing(true) //设置一个永久驻守前台的通知，不能被滑动关闭
                             .SetChannelId(channelId)//与渠到道进行关联
                             .SetAutoCancel(true);
-                }; 
+                }
                 return new Notification.Builder(context, channelId);
             }
         }
@@ -99,7 +99,7 @@ namespace Shared
             {
                 NotificationUtils mNotificationUtils = new NotificationUtils(this);
                 Intent intent = new Intent(this, typeof(BaseActivity));
-                PendingIntent pendingIntent = (PendingIntent.GetActivity(this, 3, intent, PendingIntentFlags.CancelCurrent));
+                PendingIntent pendingIntent = PendingIntent.GetActivity(this, 3, intent, PendingIntentFlags.CancelCurrent);
                 Notification.Builder notification = mNotificationUtils.getAndroidChannelNotification(Language.CurrentLanguage == "Chinese" ? "获取定位信息" : "Get Location Information", "", pendingIntent);
                 StartForeground(1, notification.Build());
             }

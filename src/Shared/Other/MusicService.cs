@@ -90,7 +90,7 @@ namespace Shared.Other
                 isRunning = true;
                 initDocumentRoot();
 
-                server = new com.renveto.on.Server(documentRoot, this.ApplicationContext);
+                server = new Server(documentRoot, this.ApplicationContext);
                 server.Start();
 
             }

@@ -58,16 +58,7 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
-
-                Server.remove(toClient);
-                try
-                {
-                    toClient.Close();
-                }
-                catch (System.Exception e1)
-                {
-
-                }
+                closeClient();
                 return;
             }
 
@@ -161,15 +152,7 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
-                Server.remove(toClient);
-                try
-                {
-                    toClient.Close();
-                }
-                catch (System.Exception e1)
-                {
-
-                }
+                closeClient();
             }
         }
 
@@ -290,15 +273,20 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
-                Server.remove(toClient);
-                try
-                {
-                    toClient.Close();
-                }
-                catch (System.Exception e1)
-                {
+                closeClient();
+            }
+        }
 
-                }
+        // Takes the client off the server's list and closes its socket after a failed read or send.
+        void closeClient()
+        {
+            Server.remove(toClient);
+            try
+            {
+                toClient.Close();
+            }
+            catch (System.Exception)
+            {
             }
         }
 
